@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The level data and DataFactory, in this process: they share static state.</summary>
+[Collection("game state")]
+public class DataTests {
+	public DataTests() {
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Example.NewPrefs());
+		Load();
+	}
+
+	static TextAsset Asset(string file) {
+		return new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", file)));
+	}
+
+	public static void Load() {
+		DataFactory.LoadBoardsFromJson(Asset("boards.json"));
+		DataFactory.LoadPacksFromJson(Asset("bundle.json"));
+	}
+
+	[Fact]
+	public void ShippedPacksNameSquareSolvableBoards() {
+		Assert.Equal(15, DataFactory.packs.Count);
+		Assert.Equal(0, DataFactory.packs[0].starUnlock);
+		for (int p = 0; p < 15; p++) {
+			Assert.True(DataFactory.packs[p].boardIds.Count >= 6);
+			for (int l = 0; l < DataFactory.packs[p].boardIds.Count; l++) {
+				Settings.currentPack = p;
+				Settings.currentLevels[p] = l;
+				BoardModel b = DataFactory.GetCurrentBoardModel();
+				int n = b.dimension.x;
+				Assert.Equal(n, b.dimension.y);
+				int[][] cells = Enumerable.Range(0, n).Select(i => Enumerable.Range(0, n).Select(j => b.board[i, j]).ToArray()).ToArray();
+				Assert.Equal(n, cells.SelectMany(r => r).Distinct().Count());
+				Assert.True(b.rating1 > b.rating3);
+				Assert.NotNull(Example.Solve(cells, b.stars));
+			}
+		}
+	}
+
+	[Fact]
+	public void SecondLoadReplacesThePacks() {
+		Load();
+		Assert.Equal(15, DataFactory.packs.Count);
+	}
+
+	[Fact]
+	public void CurrentBoardFollowsSettings() {
+		Settings.currentPack = 10;
+		Settings.currentLevels[10] = 2;
+		BoardModel b = DataFactory.GetCurrentBoardModel();
+		int[][] expected = Example.Board(10, 2);
+		Assert.Equal(2, b.stars);
+		Assert.Equal(expected.Length, b.dimension.x);
+		Assert.True(Enumerable.Range(0, expected.Length).All(i => Enumerable.Range(0, expected.Length).All(j => expected[i][j] == b.board[i, j])));
+	}
+
+	[Fact]
+	public void NextLevelMovesOnFromAMiddleLevelAndKeepsTheHighestPassed() {
+		Settings.currentPack = 0;
+		Settings.SetCurrentLevels(0, 2);
+		Settings.SetPassedLevels(0, 1);
+		Settings.NextLevel();
+		Assert.Equal(3, Settings.currentLevels[0]);
+		Assert.Equal(2, Settings.passedLevels[0]);
+
+		Settings.SetCurrentLevels(0, 0);
+		Settings.NextLevel();
+		Assert.Equal(1, Settings.currentLevels[0]);
+		Assert.Equal(2, Settings.passedLevels[0]);
+	}
+
+	[Fact]
+	public void NextLevelOnThePacksLastLevelMarksItPassedAndStays() {
+		Settings.currentPack = 1;
+		Settings.SetCurrentLevels(1, 5);
+		Settings.SetPassedLevels(1, 4);
+		Settings.NextLevel();
+		Assert.Equal(5, Settings.currentLevels[1]);
+		Assert.Equal(5, Settings.passedLevels[1]);
+	}
+}
