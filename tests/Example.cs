@@ -42,6 +42,38 @@ static class Example {
 		return output.Substring(output.LastIndexOf("scene "));
 	}
 
+	public const string ACTIVE = "RGBA(0.000, 0.506, 0.380, 1.000)";
+	public const string ALERT = "RGBA(0.714, 0.502, 0.502, 1.000)";
+	public const string DISABLED = "RGBA(0.447, 0.447, 0.447, 1.000)";
+
+	/// <summary>On a fresh install: the first opening shows the tutorial, back, then stage 1.</summary>
+	public static readonly string[] OpenFirstPack = { "tap packButtons[0]", "tap backBt", "tap packButtons[0]" };
+
+	/// <summary>Taps that invite that many friends of FB_FRIENDS from the home screen.</summary>
+	public static readonly string[] InviteFromHome = { "tap menuBt", "tap getFreeStarsBt", "tap freeCoinInviteBt", "tap freeCoinNoBt", "key escape" };
+
+	public static string Friends(int count) {
+		return string.Join(",", Enumerable.Range(1, count).Select(i => "friend" + i));
+	}
+
+	/// <summary>Each board cell of a show, in order: its line, then " +dot", " +star" or " +finishStar".</summary>
+	public static List<string> Tiles(string screen) {
+		var tiles = new List<string>();
+		bool inTile = false;
+		foreach (string line in screen.Split('\n')) {
+			string name = line.Split(' ')[0];
+			if (name == "tilePrefab(Clone)") {
+				tiles.Add(line);
+				inTile = true;
+			} else if (inTile && (name == "dot" || name == "star" || name == "finishStar")) {
+				tiles[tiles.Count - 1] += " +" + name;
+			} else {
+				inTile = false;
+			}
+		}
+		return tiles;
+	}
+
 	/// <summary>The line of the first object of that name in a show, or null.</summary>
 	public static string Line(string screen, string name) {
 		return screen.Split('\n').FirstOrDefault(l => l == name || l.StartsWith(name + " "));
@@ -93,6 +125,11 @@ static class Example {
 
 	public static string Cell(int n, int i, int j) {
 		return "tap tilePrefab(Clone)#" + (i * n + j);
+	}
+
+	/// <summary>Taps that solve the pack's board at that level, then the wait for the victory screen.</summary>
+	public static string[] Win(int pack, int level) {
+		return Play(pack, level).Concat(new[] { "wait 3.5" }).ToArray();
 	}
 
 	/// <summary>Taps that solve the pack's board at that level: each king's cell twice.</summary>
