@@ -83,3 +83,47 @@ public class DataTests {
 		Assert.Equal(5, Settings.passedLevels[1]);
 	}
 }
+
+/// <summary>Public calls that no screen makes, in this process with the engine stand-in's loop.</summary>
+[Collection("game state")]
+public class PublicCallTests {
+	[Fact]
+	public void SceneFadeInOutFadesInAtStartAndEndSceneFadesOutToHome() {
+		GUITexture texture = null;
+		SceneFadeInOut fade = null;
+		PlayerLoop.sceneBuilder = level => {
+			GameObject fader = new GameObject("fader");
+			texture = fader.AddComponent<GUITexture>();
+			texture.color = Color.black;
+			fade = fader.AddComponent<SceneFadeInOut>();
+			fade.fadeSpeed = 1.5f;
+		};
+		PlayerLoop.LoadScene(Settings.VICTORY_SCENE);
+		Assert.Equal(Screen.width + 1, texture.pixelInset.width);
+		for (int i = 0; i < 100 && texture.enabled; i++) {
+			PlayerLoop.RunFrame();
+		}
+		Assert.False(texture.enabled);
+		Assert.Equal(0, texture.color.a);
+
+		GUITexture ending = texture;
+		for (int i = 0; i < 100 && Application.loadedLevel != Settings.HOME_SCENE; i++) {
+			fade.EndScene();
+			Assert.True(ending.enabled);
+			PlayerLoop.RunFrame();
+		}
+		Assert.True(ending.color.a >= 0.95f);
+		Assert.Equal(Settings.HOME_SCENE, Application.loadedLevel);
+		PlayerLoop.sceneBuilder = null;
+	}
+
+	[Fact]
+	public void OtherGamesOpensThePublishersStorePage() {
+		var output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		RateUtils.OtherGames();
+		Console.SetOut(console);
+		Assert.Equal("[url] market://search?q=pub:XXX\n", output.ToString());
+	}
+}
