@@ -21,12 +21,34 @@ public class DataTests {
 		DataFactory.LoadPacksFromJson(Asset("bundle.json"));
 	}
 
+	/// <summary>The cells of a land reachable from its first cell.</summary>
+	static int Reach(int[][] cells, int land) {
+		int n = cells.Length;
+		var seen = new bool[n, n];
+		var todo = new System.Collections.Generic.Stack<int>(new[] { Enumerable.Range(0, n * n).First(k => cells[k / n][k % n] == land) });
+		int count = 0;
+		while (todo.Count > 0) {
+			int k = todo.Pop(), i = k / n, j = k % n;
+			if (i < 0 || i >= n || j < 0 || j >= n || seen[i, j] || cells[i][j] != land) {
+				continue;
+			}
+			seen[i, j] = true;
+			count++;
+			foreach (int next in new[] { k - n, k + n, j > 0 ? k - 1 : -1, j < n - 1 ? k + 1 : -1 }) {
+				todo.Push(next);
+			}
+		}
+		return count;
+	}
+
 	[Fact]
-	public void ShippedPacksNameSquareSolvableBoards() {
+	public void ShippedPacksNameDistinctSquareSolvableBoardsOfConnectedLands() {
 		Assert.Equal(15, DataFactory.packs.Count);
 		Assert.Equal(0, DataFactory.packs[0].starUnlock);
+		var shapes = new System.Collections.Generic.HashSet<string>();
 		for (int p = 0; p < 15; p++) {
 			Assert.True(DataFactory.packs[p].boardIds.Count >= 6);
+			Assert.True(p == 0 || DataFactory.packs[p].starUnlock > DataFactory.packs[p - 1].starUnlock);
 			for (int l = 0; l < DataFactory.packs[p].boardIds.Count; l++) {
 				Settings.currentPack = p;
 				Settings.currentLevels[p] = l;
@@ -35,6 +57,9 @@ public class DataTests {
 				Assert.Equal(n, b.dimension.y);
 				int[][] cells = Enumerable.Range(0, n).Select(i => Enumerable.Range(0, n).Select(j => b.board[i, j]).ToArray()).ToArray();
 				Assert.Equal(n, cells.SelectMany(r => r).Distinct().Count());
+				Assert.All(cells.SelectMany(r => r).Distinct(), land => Assert.Equal(cells.SelectMany(r => r).Count(c => c == land), Reach(cells, land)));
+				Assert.InRange(n, b.stars == 1 ? 5 : 8, b.stars == 1 ? 8 : 10);
+				Assert.True(shapes.Add(string.Join(",", cells.SelectMany(r => r))));
 				Assert.True(b.rating1 > b.rating3);
 				Assert.NotNull(Example.Solve(cells, b.stars));
 			}
