@@ -16,7 +16,7 @@ public class DataTests {
 		return new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", file)));
 	}
 
-	public static void Load() {
+	static void Load() {
 		DataFactory.LoadBoardsFromJson(Asset("boards.json"));
 		DataFactory.LoadPacksFromJson(Asset("bundle.json"));
 	}
