@@ -57,6 +57,7 @@ public class GameTests {
 	public void TheTimeTakenGivesTwoOrOneStar() {
 		string two = Run(NewPrefs(), OpenFirstPack.Concat(new[] { "wait 23" }).Concat(Win(0, 0)).Concat(new[] { "show" }).ToArray());
 		Assert.Contains("collectedStarsText \"2 stars collected!\"", Screen(two));
+		Assert.Contains("timeText \"00:23\"", Screen(two));
 		Assert.EndsWith(ACTIVE, Line(Screen(two), "star2"));
 		Assert.DoesNotContain(ACTIVE, Line(Screen(two), "star3"));
 		string one = Run(NewPrefs(), OpenFirstPack.Concat(new[] { "wait 60" }).Concat(Win(0, 0)).Concat(new[] { "show" }).ToArray());
