@@ -21,6 +21,10 @@ public class DataTests {
 		DataFactory.LoadPacksFromJson(Asset("bundle.json"));
 	}
 
+	static int[][] Cells(BoardModel b) {
+		return Enumerable.Range(0, b.dimension.x).Select(i => Enumerable.Range(0, b.dimension.y).Select(j => b.board[i, j]).ToArray()).ToArray();
+	}
+
 	/// <summary>The cells of a land reachable from its first cell.</summary>
 	static int Reach(int[][] cells, int land) {
 		int n = cells.Length;
@@ -55,7 +59,7 @@ public class DataTests {
 				BoardModel b = DataFactory.GetCurrentBoardModel();
 				int n = b.dimension.x;
 				Assert.Equal(n, b.dimension.y);
-				int[][] cells = Enumerable.Range(0, n).Select(i => Enumerable.Range(0, n).Select(j => b.board[i, j]).ToArray()).ToArray();
+				int[][] cells = Cells(b);
 				Assert.Equal(n, cells.SelectMany(r => r).Distinct().Count());
 				Assert.All(cells.SelectMany(r => r).Distinct(), land => Assert.Equal(cells.SelectMany(r => r).Count(c => c == land), Reach(cells, land)));
 				Assert.InRange(n, b.stars == 1 ? 5 : 8, b.stars == 1 ? 8 : 10);
@@ -77,10 +81,8 @@ public class DataTests {
 		Settings.currentPack = 10;
 		Settings.currentLevels[10] = 2;
 		BoardModel b = DataFactory.GetCurrentBoardModel();
-		int[][] expected = Example.Board(10, 2);
 		Assert.Equal(2, b.stars);
-		Assert.Equal(expected.Length, b.dimension.x);
-		Assert.True(Enumerable.Range(0, expected.Length).All(i => Enumerable.Range(0, expected.Length).All(j => expected[i][j] == b.board[i, j])));
+		Assert.Equal(Example.Board(10, 2), Cells(b));
 	}
 
 	[Fact]

@@ -37,9 +37,14 @@ static class Example {
 		}
 	}
 
+	/// <summary>Each show, with what the run printed after it until the next.</summary>
+	public static string[] Shows(string output) {
+		return output.Split("scene ").Skip(1).Select(show => "scene " + show).ToArray();
+	}
+
 	/// <summary>What the last show printed.</summary>
 	public static string Screen(string output) {
-		return output.Substring(output.LastIndexOf("scene "));
+		return Shows(output)[^1];
 	}
 
 	public const string ACTIVE = "RGBA(0.000, 0.506, 0.380, 1.000)";

@@ -15,7 +15,7 @@ public class GameTests {
 	[Fact]
 	public void TapsCycleDotKingAndEmpty() {
 		string output = Run(NewPrefs(), OpenFirstPack.Concat(new[] { Cell(N, 0, 0), "show", Cell(N, 0, 0), "show", Cell(N, 0, 0), "show" }).ToArray());
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
+		string[] screens = Shows(output);
 		Assert.EndsWith(" +dot", Tiles(screens[0])[0]);
 		Assert.EndsWith(" +star", Tiles(screens[1])[0]);
 		Assert.EndsWith(ACTIVE, Tiles(screens[2])[0]);
@@ -33,7 +33,7 @@ public class GameTests {
 			Twice(0, 2), "show", Cell(N, 0, 2),
 			Twice(2, 0), "show", Cell(N, 2, 0), Cell(N, 0, 0),
 			Twice(pair[0][0], pair[0][1]), Twice(pair[1][0], pair[1][1]), "show" }).ToArray());
-		var screens = output.Split("scene ").Skip(1).Select(Tiles).ToArray();
+		var screens = Shows(output).Select(Tiles).ToArray();
 		Func<int, int, int, bool> alert = (s, i, j) => screens[s][i * N + j].Contains(ALERT);
 		Assert.True(alert(0, 0, 0) && alert(0, 1, 1) && !alert(0, 0, 1) && !alert(0, 2, 2));
 		Assert.True(Enumerable.Range(0, N).All(j => alert(1, 0, j)) && !alert(1, 1, 0));
@@ -45,11 +45,11 @@ public class GameTests {
 	[Fact]
 	public void ASolvedBoardHidesDotsShowsFinishStarsAndOpensVictory() {
 		string output = Run(NewPrefs(), OpenFirstPack.Concat(Play(0, 0)).Concat(new[] { "wait 1.5", "show", "wait 2", "show" }).ToArray());
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
+		string[] screens = Shows(output);
 		var tiles = Tiles(screens[0]);
 		Assert.Equal(N, tiles.Count(t => t.EndsWith(" +finishStar")));
 		Assert.DoesNotContain(tiles, t => t.Contains("+dot") || t.Contains("+star"));
-		Assert.StartsWith("4", screens[1]);
+		Assert.StartsWith("scene 4", screens[1]);
 		Assert.Contains("collectedStarsText \"3 stars collected!\"", screens[1]);
 	}
 
@@ -67,18 +67,18 @@ public class GameTests {
 	[Fact]
 	public void TheClockCountsInMinutesAndSecondsAndStandsStillInTheMenu() {
 		string output = Run(NewPrefs(), OpenFirstPack.Concat(new[] { "wait 65.1", "show", "tap menuBt", "wait 10", "tap backBt", "show" }).ToArray());
-		Assert.Contains("timeText \"1:05\"", output.Substring(0, output.LastIndexOf("scene ")));
+		Assert.Contains("timeText \"1:05\"", Shows(output)[^2]);
 		Assert.Contains("timeText \"1:05\"", Screen(output));
 	}
 
 	[Fact]
 	public void ResetAsksFirstYesEmptiesTheBoardNoKeepsIt() {
 		string output = Run(NewPrefs(), OpenFirstPack.Concat(new[] { Twice(0, 0), "tap resetBt", "show", "tap quitNoBt", "show", "tap resetBt", "tap quitYesBt", "show" }).ToArray());
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
+		string[] screens = Shows(output);
 		Assert.Contains("quitDialog", screens[0]);
 		Assert.DoesNotContain("quitDialog", screens[1]);
 		Assert.EndsWith(" +star", Tiles(screens[1])[0]);
-		Assert.StartsWith("1", screens[2]);
+		Assert.StartsWith("scene 1", screens[2]);
 		Assert.DoesNotContain(Tiles(screens[2]), t => t.Contains("+"));
 	}
 
@@ -86,11 +86,11 @@ public class GameTests {
 	public void MenuHomeAndLevelAskFirstOnAnUnfinishedBoard() {
 		string prefs = NewPrefs();
 		string output = Run(prefs, OpenFirstPack.Concat(new[] { "tap menuBt", "tap homeBt", "show", "tap quitNoBt", "show", "tap homeBt", "tap quitYesBt", "show" }).ToArray());
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
+		string[] screens = Shows(output);
 		Assert.Contains("quitDialog", screens[0]);
-		Assert.StartsWith("1", screens[1]);
+		Assert.StartsWith("scene 1", screens[1]);
 		Assert.DoesNotContain("quitDialog", screens[1]);
-		Assert.StartsWith("0", screens[2]);
+		Assert.StartsWith("scene 0", screens[2]);
 		output = Run(prefs, "tap packButtons[0]", "tap menuBt", "tap levelBt", "tap quitYesBt", "show");
 		Assert.StartsWith("scene 2", Screen(output));
 	}

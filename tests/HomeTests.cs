@@ -28,8 +28,7 @@ public class HomeTests {
 	public void NextAndPrevMoveBetweenFourPagesAndStopAtTheEnds() {
 		string output = Run(NewPrefs(), "tap nextBt", "wait 0.3", "tap nextBt", "wait 0.3", "tap nextBt", "wait 0.3", "tap nextBt", "wait 0.3", "show",
 			"tap prevBt", "wait 0.3", "tap prevBt", "wait 0.3", "tap prevBt", "wait 0.3", "tap prevBt", "wait 0.3", "show");
-		string last = output.Substring(0, output.LastIndexOf("scene "));
-		last = Screen(last);
+		string last = Shows(output)[^2];
 		Assert.EndsWith(DISABLED, Line(last, "nextBt"));
 		Assert.EndsWith("RGBA(0.486, 0.145, 0.506, 1.000)", Line(last, "circles[3]"));
 		string first = Screen(output);
@@ -44,7 +43,7 @@ public class HomeTests {
 		string output = Run(prefs, "tap packButtons[0]", "show", "tap backBt", "tap packButtons[0]", "show");
 		Assert.StartsWith("scene 1", Screen(output));
 		Assert.Contains("levelText \"Stage: 1/6\"", Screen(output));
-		string tutorial = Screen(output.Substring(0, output.LastIndexOf("scene ")));
+		string tutorial = Shows(output)[^2];
 		Assert.StartsWith("scene 3", tutorial);
 		Assert.NotNull(Line(tutorial, "nextBt"));
 		Assert.Null(Line(tutorial, "prevBt"));
@@ -60,7 +59,7 @@ public class HomeTests {
 	public void ALockedPackAsksForStarsAndYesSpendsThem() {
 		string prefs = NewPrefs();
 		string output = Run(prefs, "tap packButtons[1]", "show", "tap unlockCloseBt", "tap packButtons[1]", "tap unlockGetFreeCoinBt", "show");
-		string locked = Screen(output.Substring(0, output.LastIndexOf("scene ")));
+		string locked = Shows(output)[^2];
 		Assert.Contains("unlockDesText \"You need 5 more stars!\"", locked);
 		Assert.NotNull(Line(locked, "unlockGetFreeCoinBt"));
 		Assert.NotNull(Line(locked, "unlockCloseBt"));
@@ -69,10 +68,10 @@ public class HomeTests {
 		Assert.Null(Line(Screen(output), "unlockDialog"));
 
 		output = RunWithFriends(prefs, Friends(6), InviteFromHome.Concat(new[] { "tap packButtons[1]", "show", "tap unlockNoBt", "show", "tap packButtons[1]", "tap unlockYesBt", "show" }).ToArray());
-		string asked = Screen(output.Substring(0, output.LastIndexOf("scene ", output.LastIndexOf("scene ") - 1)));
+		string asked = Shows(output)[^3];
 		Assert.Contains("unlockDesText \"Use 5 stars to unlock this!\\nAre you sure?\"", asked);
 		Assert.NotNull(Line(asked, "unlockYesBt"));
-		string no = Screen(output.Substring(0, output.LastIndexOf("scene ")));
+		string no = Shows(output)[^2];
 		Assert.Contains("starNumberText \"6\"", no);
 		Assert.Contains("packCollectedStars[1] \"need 5 stars to unlock\"", no);
 		Assert.Null(Line(no, "unlockDialog"));
@@ -87,7 +86,7 @@ public class HomeTests {
 	[Fact]
 	public void ThanksSlotRatesTwiceAndCloses() {
 		string output = Run(NewPrefs(), "tap packButtons[15]", "show", "tap thanksRate1Bt", "tap thanksRate2Bt", "tap thanksCloseBt", "show");
-		Assert.NotNull(Line(Screen(output.Substring(0, output.LastIndexOf("scene "))), "thanksLayer"));
+		Assert.NotNull(Line(Shows(output)[^2], "thanksLayer"));
 		Assert.Equal(2, output.Split('\n').Count(l => l == "[url] market://details?id=com.sudoku.kings"));
 		Assert.Null(Line(Screen(output), "thanksLayer"));
 	}
@@ -95,7 +94,7 @@ public class HomeTests {
 	[Fact]
 	public void EscapeClosesTheTopDialogFirstThenQuits() {
 		string output = Run(NewPrefs(), "tap menuBt", "tap getFreeStarsBt", "key escape", "show", "key escape", "show", "key escape", "show");
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
+		string[] screens = Shows(output);
 		Assert.Equal(2, screens.Length);
 		Assert.Null(Line(screens[0], "freeCoinDialog"));
 		Assert.NotNull(Line(screens[0], "menuLayer"));

@@ -27,7 +27,7 @@ public class MenuTests {
 	public void AVideoAddsAStarOnBothScreens() {
 		string output = Run(NewPrefs(), "tap menuBt", "tap getFreeStarsBt", "tap freeCoinVideoAdsBt", "show",
 			"tap freeCoinNoBt", "tap backBt", "tap packButtons[0]", "tap backBt", "tap packButtons[0]", "tap menuBt", "tap getFreeStarsBt", "tap freeCoinVideoAdsBt", "show");
-		string home = Screen(output.Substring(0, output.LastIndexOf("scene ")));
+		string home = Shows(output)[^2];
 		Assert.Contains("freeCoinMessageText \"Video completed. 1 star added!\"", home);
 		Assert.Contains("starNumberText \"1\"", home);
 		Assert.StartsWith("scene 1", Screen(output));
@@ -41,7 +41,7 @@ public class MenuTests {
 		string prefs = NewPrefs();
 		string[] invite = { "tap menuBt", "tap getFreeStarsBt", "tap freeCoinInviteBt", "show" };
 		string output = RunWithFriends(prefs, "a,b", invite.Concat(new[] { "tap freeCoinInviteBt", "show" }).ToArray());
-		string first = Screen(output.Substring(0, output.LastIndexOf("scene ")));
+		string first = Shows(output)[^2];
 		Assert.Contains("freeCoinMessageText \"2 new users invited. 2 stars added!\"", first);
 		Assert.Contains("starNumberText \"2\"", first);
 		Assert.Contains("freeCoinMessageText \"Facebook invite cancelled!\"", Screen(output));

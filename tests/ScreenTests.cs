@@ -19,32 +19,32 @@ public class ScreenTests {
 
 		output = Run(prefs, "tap packButtons[0]", "tap menuBt", "tap levelBt", "tap quitYesBt", "tap levelButtonPrefab(Clone)#0", "show",
 			"tap menuBt", "tap levelBt", "tap quitYesBt", "tap backBt", "show", "tap packButtons[0]", "tap menuBt", "tap levelBt", "tap quitYesBt", "key escape", "show");
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
+		string[] screens = Shows(output);
 		Assert.Contains("levelText \"Stage: 1/6\"", screens[0]);
-		Assert.StartsWith("0", screens[1]);
-		Assert.StartsWith("0", screens[2]);
+		Assert.StartsWith("scene 0", screens[1]);
+		Assert.StartsWith("scene 0", screens[2]);
 	}
 
 	[Fact]
 	public void TutorialSlidesBetweenPagesAndGoesHome() {
 		string output = Run(NewPrefs(), "tap guideBt", "tap nextBt", "wait 0.3", "show", "tap prevBt", "wait 0.3", "show", "tap backBt", "show", "tap guideBt", "key escape", "show");
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
+		string[] screens = Shows(output);
 		Assert.True(Line(screens[0], "prevBt") != null && Line(screens[0], "nextBt") == null);
 		Assert.True(Line(screens[1], "prevBt") == null && Line(screens[1], "nextBt") != null);
-		Assert.StartsWith("0", screens[2]);
-		Assert.StartsWith("0", screens[3]);
+		Assert.StartsWith("scene 0", screens[2]);
+		Assert.StartsWith("scene 0", screens[3]);
 	}
 
 	[Fact]
 	public void EscapeOnTheGameAndVictoryScreensClosesDialogsFirst() {
 		string output = Run(NewPrefs(), OpenFirstPack.Concat(new[] { "tap menuBt", "tap getFreeStarsBt", "key escape", "show", "key escape", "show", "key escape", "show",
 			"key escape", "show" }).Concat(Win(0, 0)).Concat(new[] { "key escape", "show" }).ToArray());
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
+		string[] screens = Shows(output);
 		Assert.True(Line(screens[0], "freeCoinDialog") == null && Line(screens[0], "menuLayer") != null);
 		Assert.Null(Line(screens[1], "menuLayer"));
 		Assert.NotNull(Line(screens[2], "quitDialog"));
-		Assert.True(screens[3].StartsWith("1") && Line(screens[3], "quitDialog") == null);
-		Assert.StartsWith("0", screens[4]);
+		Assert.True(screens[3].StartsWith("scene 1") && Line(screens[3], "quitDialog") == null);
+		Assert.StartsWith("scene 0", screens[4]);
 	}
 
 	[Fact]
@@ -53,7 +53,7 @@ public class ScreenTests {
 		RunWithFriends(prefs, Friends(7), InviteFromHome.Concat(new[] { "tap packButtons[1]", "tap unlockYesBt", "tap menuBt", "tap soundBt", "tap musicBt", "key escape" })
 			.Concat(OpenFirstPack).Concat(Win(0, 0)).Concat(new[] { "tap homeBt" }).ToArray());
 		string output = Run(prefs, "show", "tap packButtons[0]", "show", "tap menuBt", "tap levelBt", "tap quitYesBt", "show");
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
+		string[] screens = Shows(output);
 		Assert.Contains("starNumberText \"5\"", screens[0]);
 		Assert.Contains("packLevels[0] \"2/6\"", screens[0]);
 		Assert.Contains("packLevels[1] \"1/6\"", screens[0]);

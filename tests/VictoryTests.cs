@@ -21,7 +21,7 @@ public class VictoryTests {
 	public void VictoryShowsTheResultCountsStarsOnceAndLeadsOn() {
 		string prefs = NewPrefs();
 		string output = Run(prefs, OpenFirstPack.Concat(Win(0, 0)).Concat(new[] { "show", "tap homeBt", "show" }).ToArray());
-		string victory = Screen(output.Substring(0, output.LastIndexOf("scene ")));
+		string victory = Shows(output)[^2];
 		Assert.StartsWith("scene 4", victory);
 		Assert.Contains("stageText \"STAGE 01\"", victory);
 		Assert.Contains("timeText \"00:00\"", victory);
@@ -36,8 +36,8 @@ public class VictoryTests {
 		string[] replayStageOne = { "tap menuBt", "tap levelBt", "tap quitYesBt", "tap levelButtonPrefab(Clone)#0" };
 		output = Run(prefs, new[] { "tap packButtons[0]" }.Concat(replayStageOne).Concat(Win(0, 0)).Concat(new[] { "tap levelBt", "show",
 			"tap levelButtonPrefab(Clone)#0" }).Concat(Win(0, 0)).Concat(new[] { "tap nextLevelBt", "show", "tap menuBt", "tap homeBt", "tap quitYesBt", "show" }).ToArray());
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
-		Assert.StartsWith("2", screens[0]);
+		string[] screens = Shows(output);
+		Assert.StartsWith("scene 2", screens[0]);
 		Assert.Contains("levelText \"Stage: 2/6\"", screens[1]);
 		Assert.Contains("starNumberText \"3\"", screens[2]);
 		Assert.Contains("packCollectedStars[0] \"3/18 stars collected\"", screens[2]);
@@ -59,14 +59,14 @@ public class VictoryTests {
 		string[] replayStageFive = { "tap menuBt", "tap levelBt", "tap quitYesBt", "tap levelButtonPrefab(Clone)#4" };
 		string output = Run(prefs, WinFirstFive().Concat(new[] { "tap nextLevelBt", "show", "key escape", "show", "tap nextLevelBt", "show" }).Concat(replayStageFive)
 			.Concat(Win(0, 4)).Concat(new[] { "tap nextLevelBt", "tap rateOkBt", "show", "tap nextLevelBt" }).Concat(replayStageFive).Concat(Win(0, 4)).Concat(new[] { "tap nextLevelBt", "show" }).ToArray());
-		string[] screens = output.Split("scene ").Skip(1).ToArray();
+		string[] screens = Shows(output);
 		Assert.NotNull(Line(screens[0], "rateLayer"));
-		Assert.StartsWith("4", screens[1]);
+		Assert.StartsWith("scene 4", screens[1]);
 		Assert.Null(Line(screens[1], "rateLayer"));
 		Assert.Contains("levelText \"Stage: 6/6\"", screens[2]);
 		Assert.Null(Line(screens[3], "rateLayer"));
 		Assert.Contains("[url] market://details?id=com.sudoku.kings", screens[2]);
-		Assert.StartsWith("1", screens[4]);
+		Assert.StartsWith("scene 1", screens[4]);
 
 		output = Run(NewPrefs(), WinFirstFive().Concat(new[] { "tap nextLevelBt", "tap rateNeverBt", "tap nextLevelBt" }).Concat(replayStageFive)
 			.Concat(Win(0, 4)).Concat(new[] { "tap nextLevelBt", "show" }).ToArray());
