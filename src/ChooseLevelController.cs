@@ -92,6 +92,8 @@ public class ChooseLevelController : MonoBehaviour {
 					return;
 				}
 			}
+			// A release over no collider ends the press too.
+			selectedObj = null;
 		}
 	}
 

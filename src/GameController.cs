@@ -359,6 +359,8 @@ public class GameController : MonoBehaviour
 					return;
 				}
 			}
+			// A release over no collider ends the press too.
+			selectedObj = null;
 		}
 
 		UpdateVideoRewardBt ();

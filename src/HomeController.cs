@@ -359,6 +359,8 @@ public class HomeController : MonoBehaviour
                     return;
                 }
             }
+            // A release over no collider ends the press too.
+            selectedObj = null;
         }
         UpdateVideoRewardBt();
     }

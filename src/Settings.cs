@@ -197,7 +197,7 @@ public class Settings {
 
 		if (PlayerPrefs.HasKey(FB_KEY)) {
 			string temp = PlayerPrefs.GetString(FB_KEY);
-			string[] tempA = temp.Split("|"[0]);
+			string[] tempA = temp.Split(new char[] {"|"[0]}, StringSplitOptions.RemoveEmptyEntries);
 			// AddRange appends, so this relies on the once-only guard to avoid duplicates.
 			fbList.AddRange(tempA);
 		}
@@ -297,7 +297,7 @@ public class Settings {
 	}
 
 	public static void SaveFbList() {
-		// An empty list saves an empty string, which reads back as one empty entry.
+		// An empty list saves an empty string, which reads back as no entry.
 		string  join = string.Join("|", fbList.ToArray());
 		Debug.Log(join);
 		PlayerPrefs.SetString(FB_KEY, join);

@@ -139,6 +139,8 @@ public class TileController : MonoBehaviour {
         // left a small nonzero value.
         dot.GetComponent<SpriteRenderer>().color = new Color(orgColor.r, orgColor.g, orgColor.b, 0);
         dot.SetActive(false);
+        // The hidden dot gets its starting colour back, so a later ActiveDot shows it again.
+        dot.GetComponent<SpriteRenderer>().color = orgColor;
     }
 
     /// <summary>

@@ -109,6 +109,8 @@ public class TutorialController : MonoBehaviour {
 					return;
 				}
 			}
+			// A release over no collider ends the press too.
+			selectedObj = null;
 		}
 	}
 

@@ -3,8 +3,8 @@
  * pack texts, adds earned stars to the saved totals, then calls Settings.NextLevel. Both
  * UpdateUIByPage and AddStars read the current level before that call. Taps use the same
  * press-enlarge, release-on-same-button scheme as the tutorial. While the rate layer is open, only
- * its three buttons respond. Leaving for the next level from level index 5 can first raise a
- * rating prompt, whose answer is stored through Settings.
+ * its three buttons respond. Leaving for the next level when that level is index 5 can first raise
+ * a rating prompt, whose answer is stored through Settings.
  */
 using UnityEngine;
 
@@ -141,6 +141,8 @@ public class VictoryController : MonoBehaviour {
 					return;
 				}
 			}
+			// A release over no collider ends the press too.
+			selectedObj = null;
 		}
 	}
 
@@ -232,9 +234,10 @@ public class VictoryController : MonoBehaviour {
 
 	private void OnNextLevelClick() {
 		Settings.PlaySound (buttonClick);
-		// The prompt appears only at level index 5 (shown as STAGE 06), and only if the user has
-		// not rated and has not chosen "later" this visit. Otherwise the game scene loads; after
-		// "later", the next press goes straight on.
+		// Start has already moved the current level on, so the prompt appears only when the next
+		// level is index 5 (STAGE 05 was won), and only if the user has not rated and has not
+		// chosen "later" this visit. Otherwise the game scene loads; after "later", the next press
+		// goes straight on.
 		if(!Settings.userRated && !laterClicked && Settings.currentLevels [Settings.currentPack] == 5) {
 			rateLayer.SetActive(true);
 		}else {

@@ -145,6 +145,26 @@ public class PublicCallTests {
 	}
 
 	[Fact]
+	public void ADotFadedAtTheFinishShowsAgainWhenActivated() {
+		TileController tile = null;
+		PlayerLoop.sceneBuilder = level => {
+			tile = new GameObject("tile").AddComponent<TileController>();
+			tile.dot = new GameObject("dot");
+			tile.dot.AddComponent<SpriteRenderer>();
+			tile.star = new GameObject("star");
+		};
+		PlayerLoop.LoadScene(Settings.GAME_SCENE);
+		tile.DisableDot();
+		for (int i = 0; i < 30; i++) {
+			PlayerLoop.RunFrame();
+		}
+		Assert.False(tile.dot.activeSelf);
+		tile.ActiveDot();
+		Assert.Equal(1, tile.dot.GetComponent<SpriteRenderer>().color.a);
+		PlayerLoop.sceneBuilder = null;
+	}
+
+	[Fact]
 	public void OtherGamesOpensThePublishersStorePage() {
 		var output = new StringWriter();
 		TextWriter console = Console.Out;
