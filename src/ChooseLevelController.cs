@@ -88,7 +88,7 @@ public class ChooseLevelController : MonoBehaviour {
 					}
 
 					selectedObj = null;
-					selectedScl = new Vector3 (0, 0, 0);
+					selectedScl = Vector3.zero;
 					return;
 				}
 			}

@@ -60,9 +60,9 @@ public class SceneFadeInOut : MonoBehaviour {
 		FadeToBlack();
 
 
-		// Loads scene 0 once alpha reaches 0.95, since the Lerp never reaches full black.
+		// Loads the home scene once alpha reaches 0.95, since the Lerp never reaches full black.
 		if(guiTexture.color.a>= 0.95f) {
-			Application.LoadLevel(0);
+			Application.LoadLevel(Settings.HOME_SCENE);
 		}
 	}
 }

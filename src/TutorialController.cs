@@ -105,7 +105,7 @@ public class TutorialController : MonoBehaviour {
 					}
 					
 					selectedObj = null;
-					selectedScl = new Vector3(0, 0, 0);
+					selectedScl = Vector3.zero;
 					return;
 				}
 			}

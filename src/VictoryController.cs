@@ -137,7 +137,7 @@ public class VictoryController : MonoBehaviour {
 					}
 					
 					selectedObj = null;
-					selectedScl = new Vector3(0, 0, 0);
+					selectedScl = Vector3.zero;
 					return;
 				}
 			}
