@@ -370,8 +370,8 @@ public class HomeController : MonoBehaviour
     void InitUIAttributes()
     {
         float t = Camera.main.orthographicSize * 2;
-        float orgWidth = (float)(t / Screen.height * Screen.width);
-        float ratio = (float)(Screen.width + 1) / (float)Screen.height;
+        float orgWidth = t / Screen.height * Screen.width;
+        float ratio = (float)(Screen.width + 1) / Screen.height;
         if (ratio >= 0.75f)
         {
             orgWidth = orgWidth * 0.85f;

@@ -125,13 +125,11 @@ public class Settings {
 		}
 
 		if (PlayerPrefs.HasKey(SOUND_KEY)) {
-			int temp = PlayerPrefs.GetInt(SOUND_KEY);
-			sound = temp == 0 ? false : true;
+			sound = PlayerPrefs.GetInt(SOUND_KEY) != 0;
 		}
 
 		if (PlayerPrefs.HasKey(MUSIC_KEY)) {
-			int temp = PlayerPrefs.GetInt(MUSIC_KEY);
-			music = temp == 0 ? false : true;
+			music = PlayerPrefs.GetInt(MUSIC_KEY) != 0;
 		}
 
 
@@ -177,7 +175,7 @@ public class Settings {
 			for (int i = 0; i < tempA.Length; i++) {
 				int t = 0;
 				int.TryParse(tempA[i], out t);
-				unlockeds[i] = t == 0 ? false : true;
+				unlockeds[i] = t != 0;
 			}
 		}
 
@@ -203,25 +201,20 @@ public class Settings {
 		}
 
 		if (PlayerPrefs.HasKey(EXPIRE_KEY)) {
-			string temp = PlayerPrefs.GetString(EXPIRE_KEY);
 			// Stored as DateTime.ToBinary text by SaveExpire; a non-numeric value throws here.
-			long longT = Convert.ToInt64(temp);
-			expire_at = DateTime.FromBinary(longT);
+			expire_at = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(EXPIRE_KEY)));
 		}
 
 		if (PlayerPrefs.HasKey(HAS_PLAY_1_KING_KEY)) {
-			int temp = PlayerPrefs.GetInt(HAS_PLAY_1_KING_KEY);
-			hasPlay1King = temp == 0 ? false : true;
+			hasPlay1King = PlayerPrefs.GetInt(HAS_PLAY_1_KING_KEY) != 0;
 		}
 
 		if (PlayerPrefs.HasKey(HAS_PLAY_2_KING_KEY)) {
-			int temp = PlayerPrefs.GetInt(HAS_PLAY_2_KING_KEY);
-			hasPlay2Kings = temp == 0 ? false : true;
+			hasPlay2Kings = PlayerPrefs.GetInt(HAS_PLAY_2_KING_KEY) != 0;
 		}
 
 		if (PlayerPrefs.HasKey(USER_RATED_KEY)) {
-			int temp = PlayerPrefs.GetInt(USER_RATED_KEY);
-			userRated = temp == 0 ? false : true;
+			userRated = PlayerPrefs.GetInt(USER_RATED_KEY) != 0;
 		}
 	}
 
@@ -239,15 +232,13 @@ public class Settings {
 
 	public static void SetSound(bool b) {
 		sound = b;
-		int temp = sound ? 1 : 0;
-		PlayerPrefs.SetInt(SOUND_KEY, temp);
+		PlayerPrefs.SetInt(SOUND_KEY, sound ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 
 	public static void SetMusic(bool b) {
 		music = b;
-		int temp = music ? 1 : 0;
-		PlayerPrefs.SetInt(MUSIC_KEY, temp);
+		PlayerPrefs.SetInt(MUSIC_KEY, music ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 
@@ -305,29 +296,25 @@ public class Settings {
 	}
 
 	public static void SaveExpire() {
-		string temp = expire_at.ToBinary().ToString();
-		PlayerPrefs.SetString(EXPIRE_KEY, temp);
+		PlayerPrefs.SetString(EXPIRE_KEY, expire_at.ToBinary().ToString());
 		PlayerPrefs.Save();
 	}
 
 	public static void SetHasPlay1King(bool b) {
 		hasPlay1King = b;
-		int temp = hasPlay1King ? 1 : 0;
-		PlayerPrefs.SetInt(HAS_PLAY_1_KING_KEY, temp);
+		PlayerPrefs.SetInt(HAS_PLAY_1_KING_KEY, hasPlay1King ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 
 	public static void SetHasPlay2Kings(bool b) {
 		hasPlay2Kings = b;
-		int temp = hasPlay2Kings ? 1 : 0;
-		PlayerPrefs.SetInt(HAS_PLAY_2_KING_KEY, temp);
+		PlayerPrefs.SetInt(HAS_PLAY_2_KING_KEY, hasPlay2Kings ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 
 	public static void SetUserRated(bool b) {
 		userRated = b;
-		int temp = userRated ? 1 : 0;
-		PlayerPrefs.SetInt(USER_RATED_KEY, temp);
+		PlayerPrefs.SetInt(USER_RATED_KEY, userRated ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 
@@ -342,10 +329,9 @@ public class Settings {
 			SetPassedLevels(currentPack, level);
 		} else {
 			SetCurrentLevels(currentPack, level+1);
-			int temp = passedLevels[currentPack];
 			// Records the passed level only when it is further than before, so replaying older
 			// levels keeps the higher mark.
-			if (temp < level) {
+			if (passedLevels[currentPack] < level) {
 				SetPassedLevels(currentPack, level);
 			}
 		}
