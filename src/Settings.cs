@@ -201,8 +201,10 @@ public class Settings {
 		}
 
 		if (PlayerPrefs.HasKey(EXPIRE_KEY)) {
+			string temp = PlayerPrefs.GetString(EXPIRE_KEY);
 			// Stored as DateTime.ToBinary text by SaveExpire; a non-numeric value throws here.
-			expire_at = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(EXPIRE_KEY)));
+			long longT = Convert.ToInt64(temp);
+			expire_at = DateTime.FromBinary(longT);
 		}
 
 		if (PlayerPrefs.HasKey(HAS_PLAY_1_KING_KEY)) {
@@ -296,7 +298,8 @@ public class Settings {
 	}
 
 	public static void SaveExpire() {
-		PlayerPrefs.SetString(EXPIRE_KEY, expire_at.ToBinary().ToString());
+		string temp = expire_at.ToBinary().ToString();
+		PlayerPrefs.SetString(EXPIRE_KEY, temp);
 		PlayerPrefs.Save();
 	}
 
