@@ -50,6 +50,7 @@ static class Example {
 	public const string ACTIVE = "RGBA(0.000, 0.506, 0.380, 1.000)";
 	public const string ALERT = "RGBA(0.714, 0.502, 0.502, 1.000)";
 	public const string DISABLED = "RGBA(0.447, 0.447, 0.447, 1.000)";
+	public const string StoreUrl = "[url] market://details?id=com.sudoku.kings";
 
 	/// <summary>On a fresh install: the first opening shows the tutorial, back, then stage 1.</summary>
 	public static readonly string[] OpenFirstPack = { "tap packButtons[0]", "tap backBt", "tap packButtons[0]" };

@@ -87,7 +87,7 @@ public class HomeTests {
 	public void ThanksSlotRatesTwiceAndCloses() {
 		string output = Run(NewPrefs(), "tap packButtons[15]", "show", "tap thanksRate1Bt", "tap thanksRate2Bt", "tap thanksCloseBt", "show");
 		Assert.NotNull(Line(Shows(output)[^2], "thanksLayer"));
-		Assert.Equal(2, output.Split('\n').Count(l => l == "[url] market://details?id=com.sudoku.kings"));
+		Assert.Equal(2, output.Split('\n').Count(l => l == StoreUrl));
 		Assert.Null(Line(Screen(output), "thanksLayer"));
 	}
 

@@ -4,8 +4,6 @@ using static Example;
 
 /// <summary>The menus of the home and game screens, run through the example.</summary>
 public class MenuTests {
-	const string StoreUrl = "[url] market://details?id=com.sudoku.kings";
-
 	[Fact]
 	public void SoundAndMusicToggleAreSavedAndRateOpensTheStore() {
 		string prefs = NewPrefs();

@@ -65,7 +65,7 @@ public class VictoryTests {
 		Assert.Null(Line(screens[1], "rateLayer"));
 		Assert.Contains("levelText \"Stage: 6/6\"", screens[2]);
 		Assert.Null(Line(screens[3], "rateLayer"));
-		Assert.Contains("[url] market://details?id=com.sudoku.kings", screens[2]);
+		Assert.Contains(StoreUrl, screens[2]);
 		Assert.StartsWith("scene 1", screens[4]);
 
 		output = Run(NewPrefs(), WinFirstFive().Concat(new[] { "tap nextLevelBt", "tap rateNeverBt", "tap nextLevelBt" }).Concat(replayStageFive)
